@@ -1,0 +1,13 @@
+namespace Renvano.Common.Internal.Api.Contracts.AppRegistrationToken
+{
+    /// <summary>
+    /// Empty body on success.
+    /// </summary>
+    public class ActivateResponse
+    {
+        public ActivateResponse()
+        {
+
+        }
+    }
+}
