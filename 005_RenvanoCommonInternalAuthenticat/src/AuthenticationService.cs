@@ -25,8 +25,8 @@ public class AuthenticationService
     }
 
     /// <summary>
-    /// Serializes InitializeAsync calls. Nothing in the shown code sets _isInitialized, so the
-    /// already-initialized guard depends on that flag being set elsewhere.
+    /// Serializes InitializeAsync calls. _isInitialized is set once the first call has resumed, so
+    /// a later call throws.
     /// </summary>
     private SemaphoreSlim _initializeKey = new SemaphoreSlim(1);
     private bool _isInitialized;
@@ -52,6 +52,7 @@ public class AuthenticationService
             // ResumeAsync is awaited while the semaphore is held, so a second InitializeAsync
             // waits until the first has loaded the stored user.
             await ResumeAsync().ConfigureAwait(false);
+            _isInitialized = true;
         }
         finally
         {
@@ -147,10 +148,15 @@ public class AuthenticationService
         }
 
         // The loop awaits whichever refresh task is current. StartRefreshTimer may replace that
-        // task, so the state is checked again after each await. If a refresh ends in
-        // NotAuthenticated, this loop keeps awaiting the completed task.
+        // task, so the state is checked again after each await. If a refresh ends without
+        // Authenticated and no newer refresh was started, there is no token to wait for.
         while (AuthenticationState != AuthenticationState.Authenticated)
-            await _tskTimerRefreshTokens!.ConfigureAwait(false);
+        {
+            var tskRefresh = _tskTimerRefreshTokens!;
+            await tskRefresh.ConfigureAwait(false);
+            if (tskRefresh == _tskTimerRefreshTokens && AuthenticationState != AuthenticationState.Authenticated)
+                return null;
+        }
 
         return await GetAuthenticationTokenInternalAsync().ConfigureAwait(false);
     }
@@ -190,7 +196,7 @@ public class AuthenticationService
             {
                 // The email and two-factor token are kept for LoginWith2faAsync. The state goes
                 // back to NotAuthenticated because no tokens exist yet.
-                case LoginStatusCode.RequireTwoFactor: // If status is require 2FA then return it.
+                case LoginStatusCode.TwoFactorRequired: // If status is require 2FA then return it.
                     _loginEmail = email;
                     _loginTwoFactorToken = response.TwoFactorToken!;
                     AuthenticationState = AuthenticationState.NotAuthenticated;
@@ -229,10 +235,10 @@ public class AuthenticationService
 
     public async Task<LoginStatusCode> LoginWith2faAsync(string twoFactorCode)
     {
-        // This is valid only after LoginUserAsync returned RequireTwoFactor. These fields are
+        // This is valid only after LoginUserAsync returned TwoFactorRequired. These fields are
         // never cleared in the shown code.
         if (string.IsNullOrEmpty(_loginEmail) || string.IsNullOrEmpty(_loginTwoFactorToken))
-            throw new InvalidOperationException($"This method can only be used after calling the {nameof(LoginUserAsync)} method first and this returned a \"{LoginStatusCode.RequireTwoFactor}\" status.");
+            throw new InvalidOperationException($"This method can only be used after calling the {nameof(LoginUserAsync)} method first and this returned a \"{LoginStatusCode.TwoFactorRequired}\" status.");
 
         AuthenticationState = AuthenticationState.Authenticating;
         try
@@ -315,7 +321,7 @@ public class AuthenticationService
                 break;
 
             // A failed refresh also logs out, which clears the stored user and raises LoggedOut.
-            case LoginStatusCode.Failed: // Only failed can really happen, we have an active, valid refreshtoken
+            case LoginStatusCode.InvalidCredentials: // The server rejected the refresh token
                 AuthenticationState = AuthenticationState.NotAuthenticated;
                 await LogoutAsync();
                 break;
@@ -446,7 +452,7 @@ public class AuthenticationService
     }
 
     /// <summary>
-    /// This retries every 2.5 seconds until a call returns without throwing. A returned Failed
+    /// This retries every 2.5 seconds until a call returns without throwing. A returned rejection
     /// status counts as done. Cancellation is checked only between attempts, never during the
     /// delay.
     /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -22,6 +23,7 @@ namespace Renvano.GatewayTunnel.Digger.Core
         private readonly int _port;
         private Task _receiveTask;
         private UdpClient _udpClient;
+        private IPEndPoint? _lastSender;
         private CloudConnection _cloudConnection;
         private CancellationTokenSource _cts;
         private bool _disposed;
@@ -87,6 +89,8 @@ namespace Renvano.GatewayTunnel.Digger.Core
                     // Empty datagrams are dropped rather than forwarded.
                     if (result.Buffer != null && result.Buffer.Length > 0)
                     {
+                        // Responses go back to whoever sent the last datagram.
+                        _lastSender = result.RemoteEndPoint;
                         _cloudConnection?.Send(result.Buffer);
                     }
                 }
@@ -175,10 +179,11 @@ namespace Renvano.GatewayTunnel.Digger.Core
         {
             if (_udpClient != null)
             {
-                if (e?.Data != null)
+                if (e?.Data != null && _lastSender != null)
                 {
                     try
                     {
+                        _udpClient.Send(e.Data, e.Data.Length, _lastSender);
                     }
                     catch (Exception)
                     {

@@ -1,0 +1,88 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Renvano.Common.Api.Client;
+using Renvano.Common.Internal.Api.Client;
+using Renvano.Common.Internal.Api.Contracts;
+using Renvano.Common.Internal.Authentication;
+using Renvano.Common.Internal.Authentication.Models;
+using Stubs.Server;
+
+namespace Renvano.Tests;
+
+/// <summary>
+/// The stand-in server on a free loopback port; the tests of the "stub" collection share one.
+/// </summary>
+public sealed class StubFixture : IAsyncLifetime
+{
+    private WebApplication? _app;
+
+    public string Url { get; private set; } = "";
+    public StubState State => _app!.Services.GetRequiredService<StubState>();
+
+    public static async Task<StubFixture> StartAsync(params string[] args)
+    {
+        var fixture = new StubFixture();
+        fixture._app = StubServer.Build(["--urls", "http://127.0.0.1:0", .. args]);
+        await fixture._app.StartAsync();
+        fixture.Url = fixture._app.Urls.First();
+        return fixture;
+    }
+
+    async Task IAsyncLifetime.InitializeAsync()
+    {
+        _app = (await StartAsync())._app;
+        Url = _app!.Urls.First();
+    }
+
+    public async Task DisposeAsync() => await _app!.DisposeAsync();
+
+    /// <summary>
+    /// An AuthenticationService wired as a caller wires it: its API client asks it for tokens.
+    /// </summary>
+    public (AuthenticationService Service, MemoryStorage Storage, InternalApiClient Client) NewService(CurrentUserData? storedUser = null)
+    {
+        var storage = new MemoryStorage { User = storedUser };
+        var configProvider = new ServiceConfigProvider();
+        var client = new InternalApiClient(new InternalUris(Url, Url), configProvider);
+        configProvider.Service = new AuthenticationService(storage, client);
+        return (configProvider.Service, storage, client);
+    }
+
+    /// <summary>
+    /// A client that sends no token, for the sign-in routes.
+    /// </summary>
+    public InternalApiClient AnonymousClient() => new(new InternalUris(Url, Url), null);
+}
+
+[CollectionDefinition("stub")]
+public class StubCollection : ICollectionFixture<StubFixture>
+{
+}
+
+public class MemoryStorage : IAuthenticationStorage
+{
+    public CurrentUserData? User { get; set; }
+
+    public Task<CurrentUserData?> LoadCurrentUserAsync() => Task.FromResult(User);
+
+    public Task<bool> StoreCurrentUserAsync(CurrentUserData currentUser)
+    {
+        User = currentUser;
+        return Task.FromResult(true);
+    }
+
+    public Task<bool> ClearCurrentUserAsync()
+    {
+        User = null;
+        return Task.FromResult(true);
+    }
+}
+
+public class ServiceConfigProvider : IApiClientConfigProvider
+{
+    public AuthenticationService? Service { get; set; }
+
+    public Task<string?>? GetUserAgentAsync() => Task.FromResult<string?>("Renvano.Tests");
+
+    public Task<string?>? GetAuthenticationTokenAsync(bool isTokenRequired) => Service!.GetAuthenticationTokenWithWaitAsync(isTokenRequired);
+}
