@@ -51,7 +51,7 @@ public sealed class StubFixture : IAsyncLifetime
     /// <summary>
     /// A client that sends no token, for the sign-in routes.
     /// </summary>
-    public InternalApiClient AnonymousClient() => new(new InternalUris(Url, Url), null);
+    public InternalApiClient AnonymousClient() => new(new InternalUris(Url, Url), null!);
 }
 
 [CollectionDefinition("stub")]
