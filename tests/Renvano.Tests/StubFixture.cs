@@ -22,16 +22,17 @@ public sealed class StubFixture : IAsyncLifetime
     public static async Task<StubFixture> StartAsync(params string[] args)
     {
         var fixture = new StubFixture();
-        fixture._app = StubServer.Build(["--urls", "http://127.0.0.1:0", .. args]);
-        await fixture._app.StartAsync();
-        fixture.Url = fixture._app.Urls.First();
+        await fixture.StartCoreAsync(args);
         return fixture;
     }
 
-    async Task IAsyncLifetime.InitializeAsync()
+    Task IAsyncLifetime.InitializeAsync() => StartCoreAsync([]);
+
+    private async Task StartCoreAsync(string[] args)
     {
-        _app = (await StartAsync())._app;
-        Url = _app!.Urls.First();
+        _app = StubServer.Build(["--urls", "http://127.0.0.1:0", .. args]);
+        await _app.StartAsync();
+        Url = _app.Urls.First();
     }
 
     public async Task DisposeAsync() => await _app!.DisposeAsync();
