@@ -94,12 +94,12 @@ public static class StubServer
 
     private static LoginWith2faResponse LoginWith2fa(StubState state, LoginWith2faRequest request)
     {
-        if (!state.TwoFactorTokens.TryGetValue(request.TwoFactorToken ?? "", out var userId)
-            || state.Data.Users.First(u => u.Id == userId).TwoFactorCode != request.TwoFactorCode)
+        var user = state.TwoFactorTokens.TryGetValue(request.TwoFactorToken ?? "", out var userId) ? state.Data.Users.First(u => u.Id == userId) : null;
+        if (user == null || user.TwoFactorCode != request.TwoFactorCode)
             return new LoginWith2faResponse { StatusCode = LoginStatusCode.InvalidCredentials, StatusMessage = "Wrong two-factor code" };
 
         state.TwoFactorTokens.Remove(request.TwoFactorToken!);
-        var session = state.Issue(state.Data.Users.First(u => u.Id == userId));
+        var session = state.Issue(user);
         return new LoginWith2faResponse { StatusCode = LoginStatusCode.Success, Token = session.Token, RefreshToken = session.RefreshToken, TokenValidUntil = session.ValidUntil };
     }
 
