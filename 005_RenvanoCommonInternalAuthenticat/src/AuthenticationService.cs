@@ -302,6 +302,11 @@ public class AuthenticationService
         };
         var response = await _apiClient.Account.LoginRefreshAsync(request).ConfigureAwait(false);
 
+        // A logout or a new sign-in while the call was in flight replaced the user, so this answer
+        // is no longer theirs to store.
+        if (_currentUser != currentUser)
+            return response.StatusCode;
+
         // Save user tokens and diffrent status
         switch (response.StatusCode)
         {

@@ -92,6 +92,14 @@ namespace Renvano.GatewayTunnel.Digger.Core
                             else
                                 throw;
                         }
+                        catch (SocketException ex) when (ex.SocketErrorCode is SocketError.ConnectionReset or SocketError.ConnectionAborted)
+                        {
+                            // A client that went away before it was accepted ends only its own accept
+                            if (_cts.Token.IsCancellationRequested)
+                                break;
+                            OnConnectionError?.Invoke(ex);
+                            continue;
+                        }
 
                         // Waiting with the token lets this step give up at shutdown instead of
                         // waiting for the lock DisposeAsync holds.

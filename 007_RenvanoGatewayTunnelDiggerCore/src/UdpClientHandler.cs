@@ -22,6 +22,7 @@ namespace Renvano.GatewayTunnel.Digger.Core
             _targetDevice = targetDevice;
             _slaveId = slaveId;
             _cloudConnection = new CloudConnection(targetDevice, slaveId, accessTokenProvider);
+            _cloudConnection.TunnelClosed += () => OnCloudConnection_TunnelClosed(this, EventArgs.Empty);
         }
 
         /// <summary>

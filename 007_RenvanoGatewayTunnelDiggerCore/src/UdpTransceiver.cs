@@ -116,9 +116,12 @@ namespace Renvano.GatewayTunnel.Digger.Core
             }
         }
 
+        /// <summary>
+        /// Returns once the socket is closed, so the port can be bound again at once.
+        /// </summary>
         public void Stop()
         {
-            DisposeAsync();
+            DisposeAsync().AsTask().GetAwaiter().GetResult();
         }
 
         public async ValueTask DisposeAsync()

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Builder;
 using Renvano.Common.Internal.Api.Contracts.Account;
 using Renvano.Common.Internal.Authentication;
 using Renvano.Common.Internal.Authentication.Models;
@@ -112,5 +113,36 @@ public class AuthenticationServiceTests
         Assert.True(loggedOut);
         var refresh = await client.Account.LoginRefreshAsync(new LoginRefreshRequest { Email = "anna@example.com", RefreshToken = refreshToken });
         Assert.Equal(LoginStatusCode.InvalidCredentials, refresh.StatusCode);
+
+        // A refresh whose answer arrives after sign-out does not sign the user back in.
+        var refreshAnswered = new TaskCompletionSource();
+        var release = new TaskCompletionSource();
+        var held = await StubFixture.StartAsync(app => app.Use(async (context, next) =>
+        {
+            if (!context.Request.Path.Value!.EndsWith("/loginrefresh"))
+            {
+                await next();
+                return;
+            }
+            var body = context.Response.Body;
+            context.Response.Body = new MemoryStream();
+            await next();
+            refreshAnswered.TrySetResult();
+            await release.Task;
+            context.Response.Body.Position = 0;
+            await context.Response.Body.CopyToAsync(body);
+            context.Response.Body = body;
+        }), "--tokenLifetimeSeconds", "181");
+        await using (held)
+        {
+            var (refreshing, refreshingStorage, _) = held.NewService();
+            await refreshing.LoginUserAsync("anna@example.com", "anna-pass");
+            await refreshAnswered.Task.WaitAsync(Patience);
+            await refreshing.LogoutAsync();
+            release.SetResult();
+            await Task.Delay(1000);
+            Assert.Equal(AuthenticationState.NotAuthenticated, refreshing.AuthenticationState);
+            Assert.Null(refreshingStorage.User);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using Renvano.Common.Internal.Api.Client;
+using Renvano.Common.Internal.Api.Contracts;
 using Renvano.Common.Internal.Api.Contracts.Alert;
 using Renvano.Common.Internal.Api.Contracts.AppRegistrationToken;
 using Renvano.Common.Internal.Api.Contracts.Enums;
@@ -158,5 +159,9 @@ public class InternalApiClientTests : IAsyncLifetime
     {
         var exception = await Assert.ThrowsAsync<HttpRequestException>(() => _stub.AnonymousClient().Project.AllAsync());
         Assert.Equal(System.Net.HttpStatusCode.Unauthorized, exception.StatusCode);
+
+        // A malformed user agent fails with its own error, not a null request.
+        var badAgent = new InternalApiClient(new InternalUris(_stub.Url, _stub.Url), new ServiceConfigProvider { UserAgent = "Renvano.Tests (unclosed" });
+        await Assert.ThrowsAsync<FormatException>(() => badAgent.Project.AllAsync());
     }
 }

@@ -19,18 +19,24 @@ public sealed class StubFixture : IAsyncLifetime
     public string Url { get; private set; } = "";
     public StubState State => _app!.Services.GetRequiredService<StubState>();
 
-    public static async Task<StubFixture> StartAsync(params string[] args)
+    public static Task<StubFixture> StartAsync(params string[] args) => StartAsync(null, args);
+
+    /// <summary>
+    /// With configure, a test adds its own middleware in front of the stand-in's routes.
+    /// </summary>
+    public static async Task<StubFixture> StartAsync(Action<WebApplication>? configure, params string[] args)
     {
         var fixture = new StubFixture();
-        await fixture.StartCoreAsync(args);
+        await fixture.StartCoreAsync(args, configure);
         return fixture;
     }
 
-    Task IAsyncLifetime.InitializeAsync() => StartCoreAsync([]);
+    Task IAsyncLifetime.InitializeAsync() => StartCoreAsync([], null);
 
-    private async Task StartCoreAsync(string[] args)
+    private async Task StartCoreAsync(string[] args, Action<WebApplication>? configure)
     {
         _app = StubServer.Build(["--urls", "http://127.0.0.1:0", .. args]);
+        configure?.Invoke(_app);
         await _app.StartAsync();
         Url = _app.Urls.First();
     }
@@ -83,7 +89,9 @@ public class ServiceConfigProvider : IApiClientConfigProvider
 {
     public AuthenticationService? Service { get; set; }
 
-    public Task<string?>? GetUserAgentAsync() => Task.FromResult<string?>("Renvano.Tests");
+    public string UserAgent { get; set; } = "Renvano.Tests";
+
+    public Task<string?>? GetUserAgentAsync() => Task.FromResult<string?>(UserAgent);
 
     public Task<string?>? GetAuthenticationTokenAsync(bool isTokenRequired) => Service!.GetAuthenticationTokenWithWaitAsync(isTokenRequired);
 }

@@ -92,6 +92,11 @@ public class TunnelTests
         await sender.SendAsync(Encoding.UTF8.GetBytes("ping"), new IPEndPoint(IPAddress.Loopback, port));
         var answer = await sender.ReceiveAsync().WaitAsync(Patience);
         Assert.Equal("ping", Encoding.UTF8.GetString(answer.Buffer));
+
+        // Stop releases the port before it returns.
+        transceiver.Stop();
+        await using var again = new UdpTransceiver("GW-0001", "1", () => Task.FromResult(token), port);
+        await again.StartAsync();
     }
 
     [Fact]

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 
@@ -43,8 +44,8 @@ namespace Renvano.Common.Internal.Api.Client.Helpers
                     uriWithQueryParam = uri + "?" + string.Join("&", queryStringParameters.Select(kvp => $"{HttpUtility.UrlEncode(kvp.Key)}={HttpUtility.UrlEncode(kvp.Value)}"));
                 }
 
-                // The request builder returns null instead of throwing when it fails, so a failure
-                // there appears at SendAsync rather than here.
+                // A failure in the request builder, such as a malformed user agent, throws from here
+                // with its own exception.
                 HttpRequestMessage request = await CreateHttpRequestMessageAsync(HttpMethod.Get, baseAddress, uriWithQueryParam, apiConfig, requiresValidAuthenticationToken).ConfigureAwait(false);
                 HttpResponseMessage response = await _httpClient.SendAsync(request).ConfigureAwait(false);
                 response.EnsureSuccessStatusCode();
@@ -113,18 +114,19 @@ namespace Renvano.Common.Internal.Api.Client.Helpers
 
         /// <summary>
         /// Builds the request with an Accept: application/json header, an optional user agent and
-        /// an optional bearer token. Any exception in here is swallowed and turned into a null
-        /// result.
+        /// an optional bearer token. Any exception in here is rethrown to the caller.
         /// </summary>
         private static async Task<HttpRequestMessage> CreateHttpRequestMessageAsync(HttpMethod httpMethod, string baseAddress, string uri, IApiClientConfigProvider apiConfig, bool requiresValidAuthenticationToken)
         {
             try
             {
-                // The null check and assignment are not synchronized, so concurrent first calls
-                // can each create a client.
+                // Concurrent first calls may each create a client; only the first one is kept and
+                // the others are disposed.
                 if (_httpClient == null)
                 {
-                    _httpClient = new HttpClient();
+                    HttpClient httpClient = new HttpClient();
+                    if (Interlocked.CompareExchange(ref _httpClient, httpClient, null) != null)
+                        httpClient.Dispose();
                 }
 
                 HttpRequestMessage request = new HttpRequestMessage(httpMethod, UrisHelper.ToFullApiUri(uri, baseAddress));
@@ -135,8 +137,8 @@ namespace Renvano.Common.Internal.Api.Client.Helpers
                     string? userAgent = await apiConfig.GetUserAgentAsync().ConfigureAwait(false);
                     if (!string.IsNullOrEmpty(userAgent))
                     {
-                        // ParseAdd throws on a malformed user agent, and the catch below then
-                        // makes the whole request null.
+                        // ParseAdd throws on a malformed user agent, and the catch below passes
+                        // that on.
                         request.Headers.UserAgent.ParseAdd(userAgent);
                     }
 
@@ -153,7 +155,7 @@ namespace Renvano.Common.Internal.Api.Client.Helpers
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
     }
