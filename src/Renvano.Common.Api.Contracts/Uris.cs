@@ -13,7 +13,7 @@ namespace Renvano.Common.Api.Contracts
             protected set;
         }
 
-        public Uris(string baseUri = "https://api-internal.service.example")
+        public Uris(string baseUri = DefaultBaseUri)
         {
             BaseUri = baseUri;
         }

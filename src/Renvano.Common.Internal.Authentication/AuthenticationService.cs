@@ -436,7 +436,7 @@ public class AuthenticationService
             // The refresh is scheduled three minutes before expiry. If that moment has already
             // passed, the delay is skipped and the refresh runs at once.
             var refreshIn = tokenValidUntil.Subtract(TimeSpan.FromMinutes(3)) - DateTime.UtcNow;
-            if (refreshIn > TimeSpan.FromMilliseconds(0))
+            if (refreshIn > TimeSpan.Zero)
                 await Task.Delay(refreshIn, cts.Token).ConfigureAwait(false);
 
             // If cancelled after delay - cancel

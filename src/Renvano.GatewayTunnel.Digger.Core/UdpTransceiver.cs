@@ -110,7 +110,7 @@ namespace Renvano.GatewayTunnel.Digger.Core
                     // repeating fault cannot spin the loop.
                     if (!cancellationToken.IsCancellationRequested)
                     {
-                        await Task.Delay(100, cancellationToken).ConfigureAwait(false);
+                        await Task.Delay(Constants.Connection.RetryDelayMilliseconds, cancellationToken).ConfigureAwait(false);
                     }
                 }
             }
