@@ -397,8 +397,7 @@ public class AuthenticationService
     {
         if (_currentUser == null)
         {
-            var user = await _authenticationStorage.LoadCurrentUserAsync().ConfigureAwait(false);
-            _currentUser = user;
+            _currentUser = await _authenticationStorage.LoadCurrentUserAsync().ConfigureAwait(false);
         }
         return _currentUser;
     }

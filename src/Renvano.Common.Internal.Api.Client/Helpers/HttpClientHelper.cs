@@ -54,9 +54,8 @@ namespace Renvano.Common.Internal.Api.Client.Helpers
                 // An empty or "null" body deserializes to default(TResponse).
                 return JsonConvert.DeserializeObject<TResponse>(responseBody);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error_message = ex.Message;
                 // The exception is rethrown unchanged with its original stack trace; callers see
                 // the raw HTTP or JSON exception.
                 throw;
@@ -80,9 +79,8 @@ namespace Renvano.Common.Internal.Api.Client.Helpers
                 string responseBody = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return JsonConvert.DeserializeObject<TResponse>(responseBody);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error_message = ex.Message;
                 throw;
             }
 
@@ -103,11 +101,10 @@ namespace Renvano.Common.Internal.Api.Client.Helpers
                 HttpResponseMessage response = await _httpClient.SendAsync(request).ConfigureAwait(false);
                 response.EnsureSuccessStatusCode();
 
-                string responseBody = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error_message = ex.Message;
                 throw;
             }
         }
