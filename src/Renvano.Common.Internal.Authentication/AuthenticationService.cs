@@ -236,7 +236,7 @@ public class AuthenticationService
     public async Task<LoginStatusCode> LoginWith2faAsync(string twoFactorCode)
     {
         // This is valid only after LoginUserAsync returned TwoFactorRequired. These fields are
-        // never cleared in the shown code.
+        // never cleared.
         if (string.IsNullOrEmpty(_loginEmail) || string.IsNullOrEmpty(_loginTwoFactorToken))
             throw new InvalidOperationException($"This method can only be used after calling the {nameof(LoginUserAsync)} method first and this returned a \"{LoginStatusCode.TwoFactorRequired}\" status.");
 
